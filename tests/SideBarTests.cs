@@ -90,11 +90,15 @@ namespace SOLRAVIK.Tests
         [Fact]
         public void AHeaderClickMakesItsGroupActive()
         {
+            PictureBox oldTile = Tile(groups[0].Items[0]);
             Raise(groups[2].Controls[0], "OnClick", EventArgs.Empty);
             Assert.Equal(2, sideBar.ActiveGroup);
             Assert.All(groups, group => Assert.Equal(DockStyle.Top, group.Dock));
             Assert.NotNull(Tile(groups[2].Items[0]));
             Assert.Null(Tile(groups[0].Items[0]));
+            // The tiles of the group shown before are released, with their tooltips.
+            Assert.True(oldTile.IsDisposed);
+            Assert.Equal("", Field<ToolTip>("ToolTipManager").GetToolTip(oldTile));
 
             Raise(groups[1].Controls[0], "OnClick", EventArgs.Empty);
             Assert.Equal(new DockStyle[] { DockStyle.Top, DockStyle.Top, DockStyle.Bottom },
@@ -109,21 +113,25 @@ namespace SOLRAVIK.Tests
             PictureBox tile = Tile(item);
             // Just left of the centred image, which the highlight's white fill covers.
             Point besideImage = new Point(tile.Width / 2 - tile.Image.Width / 2 - 1, tile.Height / 2);
-            Func<Color> paint = delegate
+            Func<Point, Color> paint = delegate(Point point)
             {
                 Bitmap bitmap = new Bitmap(tile.Width, tile.Height);
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                     Raise(tile, "OnPaint", new PaintEventArgs(graphics, tile.ClientRectangle));
-                return bitmap.GetPixel(besideImage.X, besideImage.Y);
+                return bitmap.GetPixel(point.X, point.Y);
             };
 
             Raise(tile, "OnMouseEnter", EventArgs.Empty);
             Assert.True(item.Hot);
-            Assert.Equal(Color.White.ToArgb(), paint().ToArgb());
+            Assert.Equal(Color.White.ToArgb(), paint(besideImage).ToArgb());
+            // The highlight frames the image: the outline sits two pixels above it, and ten pixels
+            // right of the image stays unpainted.
+            Assert.Equal(Color.Black.ToArgb(), paint(new Point(tile.Width / 2, tile.Height / 2 - tile.Image.Height / 2 - 2)).ToArgb());
+            Assert.NotEqual(Color.White.ToArgb(), paint(new Point(tile.Width / 2 + tile.Image.Width / 2 + 10, tile.Height / 2)).ToArgb());
 
             Raise(tile, "OnMouseLeave", EventArgs.Empty);
             Assert.False(item.Hot);
-            Assert.NotEqual(Color.White.ToArgb(), paint().ToArgb());
+            Assert.NotEqual(Color.White.ToArgb(), paint(besideImage).ToArgb());
         }
 
         [Fact]

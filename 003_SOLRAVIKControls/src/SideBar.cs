@@ -115,6 +115,17 @@ namespace SOLRAVIK.Controls
         {
             Button btnScrollDown = this.btnScrollDown;
 
+            // The tiles of the group shown before are released, with their tooltips.
+            for (int i = this.pnlItems.Controls.Count - 1; i >= 0; i--)
+            {
+                Control oldItem = this.pnlItems.Controls[i];
+                if (oldItem != btnScrollDown)
+                {
+                    this.ToolTipManager.SetToolTip(oldItem, null);
+                    oldItem.Dispose();
+                }
+            }
+
             // Clear also removes the scroll button, which is kept in a local and added back at the
             // end.
             this.pnlItems.Controls.Clear();
@@ -181,11 +192,11 @@ namespace SOLRAVIK.Controls
                 int w = btnItem.Width / 2;
                 int h = btnItem.Image.Width / 2;
                 int x = w - h - 2;
-                int oh = w - h - 2;
-                int oy = btnItem.Height / 2 - oh / 2 - 2;
-                int ow = w - h - 2;
+                int oh = btnItem.Image.Height + 4;
+                int oy = btnItem.Height / 2 - btnItem.Image.Height / 2 - 2;
+                int ow = btnItem.Image.Width + 4;
 
-                Rectangle outlineRect = new Rectangle(x, oy, oh, ow);
+                Rectangle outlineRect = new Rectangle(x, oy, ow, oh);
                 graphics.DrawRectangle(Pens.Black, outlineRect);
                 // The fill is one pixel smaller on each side, so the black outline still shows
                 // around it.
