@@ -127,8 +127,8 @@ namespace SOLRAVIK.Tests
             files["/codesnippets/php/download/13"] = new string[] { null, Snippet("..") };
             files["/scripts/download/6"] = new string[] { null, "print('unnamed')" };
 
-            Assert.Equal("", Navigate("language://", "/localization/download/404"));
-            Assert.Equal("", Navigate("snippet://php-", "/codesnippets/php/download/13"));
+            Assert.StartsWith("The language file could not be saved", Navigate("language://", "/localization/download/404"));
+            Assert.StartsWith("The CodeSnippet could not be saved", Navigate("snippet://php-", "/codesnippets/php/download/13"));
             // Without a filename the user is asked for one, and cancels.
             Navigate("script://", "/scripts/download/6", "Cancel");
 

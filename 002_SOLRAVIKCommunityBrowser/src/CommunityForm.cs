@@ -49,11 +49,12 @@ namespace SOLRAVIK.CommunityBrowser
             string url = e.Url.AbsoluteUri;
             if (url.StartsWith("snippet://", StringComparison.InvariantCultureIgnoreCase))
             {
+                string tempFileName = string.Empty;
                 try
                 {
                     e.Cancel = true;
                     int pos = url.IndexOf("-");
-                    string tempFileName = Path.GetTempFileName();
+                    tempFileName = Path.GetTempFileName();
                     string fileUrl = @"http://" + url.Substring(pos + 1);
                     using (WebClient client = new WebClient())
                     {
@@ -87,16 +88,22 @@ namespace SOLRAVIK.CommunityBrowser
                 }
                 catch (Exception ee)
                 {
-                    Console.WriteLine(ee.Message);
+                    MessageBox.Show("The CodeSnippet could not be saved - please try again!\n\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                finally
+                {
+                    if (File.Exists(tempFileName))
+                        File.Delete(tempFileName);
                 }
             }
             if (url.StartsWith("script://", StringComparison.InvariantCultureIgnoreCase))
             {
+                string tempFileName = string.Empty;
                 try
                 {
                     e.Cancel = true;
                     int pos = url.IndexOf("://");
-                    string tempFileName = Path.GetTempFileName();
+                    tempFileName = Path.GetTempFileName();
                     string fileUrl = @"http://" + url.Substring(pos + 3);
                     using (WebClient client = new WebClient())
                     {
@@ -138,16 +145,22 @@ namespace SOLRAVIK.CommunityBrowser
                 }
                 catch (Exception ee)
                 {
-                    Console.WriteLine(ee.Message);
+                    MessageBox.Show("The script could not be saved - please try again!\n\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                finally
+                {
+                    if (File.Exists(tempFileName))
+                        File.Delete(tempFileName);
                 }
             }
             if (url.StartsWith("language://", StringComparison.InvariantCultureIgnoreCase))
             {
+                string tempFileName = string.Empty;
                 try
                 {
                     e.Cancel = true;
                     int pos = url.IndexOf("://");
-                    string tempFileName = Path.GetTempFileName();
+                    tempFileName = Path.GetTempFileName();
                     string fileUrl = @"http://" + url.Substring(pos + 3);
                     using (WebClient client = new WebClient())
                     {
@@ -190,7 +203,12 @@ namespace SOLRAVIK.CommunityBrowser
                 }
                 catch (Exception ee)
                 {
-                    Console.WriteLine(ee.Message);
+                    MessageBox.Show("The language file could not be saved - please try again!\n\n" + ee.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                finally
+                {
+                    if (File.Exists(tempFileName))
+                        File.Delete(tempFileName);
                 }
             }
         }
@@ -250,7 +268,7 @@ namespace SOLRAVIK.CommunityBrowser
             {
                 this.tspProgress.Visible = true;
                 this.tspProgress.Maximum = (int)e.MaximumProgress;
-                this.tspProgress.Value = (int)e.CurrentProgress;
+                this.tspProgress.Value = (int)Math.Min(e.CurrentProgress, e.MaximumProgress);
             }
             else
                 this.tspProgress.Visible = false;
