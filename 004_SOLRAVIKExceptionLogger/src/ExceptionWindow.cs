@@ -172,12 +172,12 @@ namespace SOLRAVIK.ExceptionLogger
 
           // HttpWebRequest requires ContentLength to be set before GetRequestStream is called.
           wr.ContentLength = data.Length;
-          StreamWriter sw = new StreamWriter(wr.GetRequestStream());
-          sw.Write(data.ToString());
-          sw.Close();
+          using (StreamWriter sw = new StreamWriter(wr.GetRequestStream()))
+            sw.Write(data.ToString());
           // Get response and display message:
           WebResponse resp = wr.GetResponse();
-          HttpWebResponse httpResp = (HttpWebResponse)wr.GetResponse();
+          HttpWebResponse httpResp = (HttpWebResponse)resp;
+          httpResp.Close();
           MessageBox.Show(this, msg, "Error reporting", MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
         catch (Exception exc)
